@@ -27,7 +27,7 @@ namespace SolleVo.Utility
             byte[] decrypted = cryptProvider.CreateDecryptor().TransformFinalBlock(encryptedAsc, 0, encryptedAsc.Length);
 
             // Return the orginal ASCII text
-            return Encoding.Default.GetString(decrypted);
+            return System.Text.Encoding.Default.GetString(decrypted);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace SolleVo.Utility
             byte[] decrypted = cryptProvider.CreateDecryptor().TransformFinalBlock(encryptedAsc, 0, encryptedAsc.Length);
 
             // Return the orginal ASCII text
-            return Encoding.Default.GetString(decrypted);
+            return System.Text.Encoding.Default.GetString(decrypted);
         }
     }
 }
