@@ -175,7 +175,7 @@ namespace SolleVo.Utility
                 // The comparison uses the literal type name, not typeof(Common); the type's name
                 // must match it exactly for frames from this class to be skipped. A method without
                 // a declaring type would throw here.
-                if (stackTrace.GetFrame(lngCounter).GetMethod().DeclaringType.ToString() == "Garrorel.Utility.Common")
+                if (stackTrace.GetFrame(lngCounter).GetMethod().DeclaringType.ToString() == "SolleVo.Utility.Common")
                 {
                     // skip all the stack entries for this object, we are only interested in the 
                     // calling method 
