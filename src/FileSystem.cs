@@ -374,7 +374,7 @@ namespace SolleVo.Utility
 
                 foreach (string sFile in Directory.EnumerateFiles(directoryPath, searchPattern))
                 {
-                    string sPath = Path.Combine(directoryPath, sFile);
+                    string sPath = Path.Combine(directoryPath, Path.GetFileName(sFile));
                     try
                     {
                         if (unlockedOnly)
