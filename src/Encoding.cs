@@ -87,8 +87,9 @@ namespace SolleVo.Utility
             // Only "=" at either end is removed; whitespace and lower-case letters are not
             // handled.
             encoded = encoded.Trim(new char[] { '=' });
-            // Gives 5 bytes per 8 characters, rounded up, so 2 characters give a 2-byte buffer.
-            byte[] buffer = new byte[(int)Math.Ceiling(5 * ((double)encoded.Length / 8))];
+            // Gives 5 bytes per 8 characters, rounded down: the bits of a final partial character
+            // are padding, so 2 characters give a 1-byte buffer.
+            byte[] buffer = new byte[(int)Math.Floor(5 * ((double)encoded.Length / 8))];
 
             string sCharSet = null;
             if (bSafeCharacters) sCharSet = SAFER_CHARSET; else sCharSet = STANDARD_CHARSET;
@@ -123,9 +124,6 @@ namespace SolleVo.Utility
                 }
             }
 
-            // Whatever is in the partly filled byte goes into the last slot when the buffer isn't
-            // full yet.
-            if (pos_buffer != buffer.Length) buffer[pos_buffer] = rollover;
             return buffer;
         }
 
