@@ -248,7 +248,7 @@ namespace SolleVo.Utility
             var rnd = new byte[iNumChars];
             // Each random byte selects one character; the byte value modulo modcount is the index,
             // for example 200 % 32 = 8 picks 'A'.
-            RandomNumberGenerator.Create().GetBytes(rnd);
+            using (RandomNumberGenerator rng = RandomNumberGenerator.Create()) rng.GetBytes(rnd);
             String sRndStr = "";
             for (int i = 0; i < iNumChars; i++) sRndStr = sRndStr + SENSITIVE_CHARSET[Convert.ToInt32(rnd[i]) % modcount].ToString();
             return sRndStr;

@@ -81,7 +81,8 @@ namespace SolleVo.Utility
 
         private static string DotNet1To4()
         {
-            using (RegistryKey ndpKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, "").OpenSubKey(csDotNet1To4Key))
+            using (RegistryKey baseKey = RegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, ""))
+            using (RegistryKey ndpKey = baseKey.OpenSubKey(csDotNet1To4Key))
             {
                 if (ndpKey == null)
                     return "";

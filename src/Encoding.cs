@@ -85,7 +85,7 @@ namespace SolleVo.Utility
             const string SAFER_CHARSET = "ABCDEFGHJKLMNPQRSTUVWXYZ23456789";
 
             // Only "=" at either end is removed; whitespace and lower-case letters are not
-            // handled.
+            // handled and throw below.
             encoded = encoded.Trim(new char[] { '=' });
             // Gives 5 bytes per 8 characters, rounded down: the bits of a final partial character
             // are padding, so 2 characters give a 1-byte buffer.
@@ -101,9 +101,10 @@ namespace SolleVo.Utility
 
             foreach (char c in encoded.ToCharArray())
             {
-                // IndexOf returns -1 for a character outside the set, which is then shifted into
-                // the output.
+                // IndexOf returns -1 for a character outside the set, which would corrupt the output.
                 int i = sCharSet.IndexOf(c);
+                if (i < 0)
+                    throw new FormatException("Input is not exclusively base32 characters, cannot decode it.");
                 // pos_encoded counts the unfilled bits in the current byte; while more than 5
                 // remain, the whole 5-bit value fits.
                 if (pos_encoded > 5)

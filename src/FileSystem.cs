@@ -370,7 +370,7 @@ namespace SolleVo.Utility
 
             if (Directory.Exists(directoryPath))
             {
-                SortedList<DateTime, string> sortedUnlocked = new SortedList<DateTime, string>();
+                SortedList<Tuple<DateTime, string>, string> sortedUnlocked = new SortedList<Tuple<DateTime, string>, string>();
 
                 foreach (string sFile in Directory.EnumerateFiles(directoryPath, searchPattern))
                 {
@@ -382,7 +382,7 @@ namespace SolleVo.Utility
                             if (File.Exists(sPath) && !FileHasLockFile(sPath))
                             {
                                 DateTime dtUpdated = File.GetLastWriteTime(sPath);
-                                sortedUnlocked.Add(dtUpdated, sPath);
+                                sortedUnlocked.Add(Tuple.Create(dtUpdated, sPath), sPath);
                             }
                         }
                         else
@@ -390,7 +390,7 @@ namespace SolleVo.Utility
                             if (File.Exists(sPath))
                             {
                                 DateTime dtUpdated = File.GetLastWriteTime(sPath);
-                                sortedUnlocked.Add(dtUpdated, sPath);
+                                sortedUnlocked.Add(Tuple.Create(dtUpdated, sPath), sPath);
                             }
                         }
                     }

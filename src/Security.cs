@@ -18,16 +18,21 @@ namespace SolleVo.Utility
         {
             // Initializes a new instance of the DESCrpyoServicveProvider and set the input and output stream and
             // key and IV properties to byte arrays we supplied.
-            DESCryptoServiceProvider cryptProvider = new DESCryptoServiceProvider();
-            cryptProvider.Key = byKey;
-            cryptProvider.IV = byIV;
+            using (DESCryptoServiceProvider cryptProvider = new DESCryptoServiceProvider())
+            {
+                cryptProvider.Key = byKey;
+                cryptProvider.IV = byIV;
 
-            // Takes the encrypted passed in and convert it to the orginal ASCII text
-            byte[] encryptedAsc = Convert.FromBase64String(sEncrypted);
-            byte[] decrypted = cryptProvider.CreateDecryptor().TransformFinalBlock(encryptedAsc, 0, encryptedAsc.Length);
+                // Takes the encrypted passed in and convert it to the orginal ASCII text
+                byte[] encryptedAsc = Convert.FromBase64String(sEncrypted);
+                using (ICryptoTransform decryptor = cryptProvider.CreateDecryptor())
+                {
+                    byte[] decrypted = decryptor.TransformFinalBlock(encryptedAsc, 0, encryptedAsc.Length);
 
-            // Return the orginal ASCII text
-            return System.Text.Encoding.Default.GetString(decrypted);
+                    // Return the orginal ASCII text
+                    return System.Text.Encoding.Default.GetString(decrypted);
+                }
+            }
         }
 
         /// <summary>
@@ -42,16 +47,21 @@ namespace SolleVo.Utility
         {
             // Initializes a new instance of the AesCryptoServiceProvider and set the
             // key and IV properties to byte arrays we supplied.
-            AesCryptoServiceProvider cryptProvider = new AesCryptoServiceProvider();
-            cryptProvider.Key = byKey;
-            cryptProvider.IV = byIV;
+            using (AesCryptoServiceProvider cryptProvider = new AesCryptoServiceProvider())
+            {
+                cryptProvider.Key = byKey;
+                cryptProvider.IV = byIV;
 
-            // Takes the encrypted passed in and convert it to the orginal ASCII text
-            byte[] encryptedAsc = Convert.FromBase64String(sEncrypted);
-            byte[] decrypted = cryptProvider.CreateDecryptor().TransformFinalBlock(encryptedAsc, 0, encryptedAsc.Length);
+                // Takes the encrypted passed in and convert it to the orginal ASCII text
+                byte[] encryptedAsc = Convert.FromBase64String(sEncrypted);
+                using (ICryptoTransform decryptor = cryptProvider.CreateDecryptor())
+                {
+                    byte[] decrypted = decryptor.TransformFinalBlock(encryptedAsc, 0, encryptedAsc.Length);
 
-            // Return the orginal ASCII text
-            return System.Text.Encoding.Default.GetString(decrypted);
+                    // Return the orginal ASCII text
+                    return System.Text.Encoding.Default.GetString(decrypted);
+                }
+            }
         }
     }
 }

@@ -102,6 +102,11 @@ namespace SolleVo.Utility.Tests
 
             Assert.Equal(new[] { sOld, sMid, sNew }, FileSystem.GetFileListFIFO(sQueue, "*.txt", false));
 
+            DateTime dtSame = DateTime.Now.AddMinutes(-1);
+            File.SetLastWriteTime(sMid, dtSame);
+            File.SetLastWriteTime(sNew, dtSame);
+            Assert.Equal(new[] { sOld, sMid, sNew }, FileSystem.GetFileListFIFO(sQueue, "*.txt", false));
+
             FileSystem.CreateLockFile(sMid, "busy");
             Assert.Equal(new[] { sOld, sNew }, FileSystem.GetFileListFIFO(sQueue, "*.txt", true));
 
