@@ -56,7 +56,7 @@ namespace SolleVo.Utility
                 {
                     // Starting at bit 59 takes 5 bits at a time from bit 63 down. One input byte
                     // gives 2 characters, 2 give 4, 3 give 5, 4 give 7 and 5 give 8.
-                    output.Append(sCharSet[(int)((quantum >> l) & (UInt64)31)]);
+                    output.Append(sCharSet[(int)((quantum >> l) & 31)]);
                 }
             }
 
@@ -97,9 +97,8 @@ namespace SolleVo.Utility
             int pos_encoded = 8;
             int pos_buffer = 0;
             byte rollover = 0;
-            int temp = 0;
 
-            foreach (char c in encoded.ToCharArray())
+            foreach (char c in encoded)
             {
                 // IndexOf returns -1 for a character outside the set, which would corrupt the output.
                 int i = sCharSet.IndexOf(c);
@@ -109,14 +108,12 @@ namespace SolleVo.Utility
                 // remain, the whole 5-bit value fits.
                 if (pos_encoded > 5)
                 {
-                    temp = i << (pos_encoded - 5);
-                    rollover = (byte)(rollover | temp);
+                    rollover = (byte)(rollover | (i << (pos_encoded - 5)));
                     pos_encoded -= 5;
                 }
                 else
                 {
-                    temp = i >> (5 - pos_encoded);
-                    rollover = (byte)(rollover | temp);
+                    rollover = (byte)(rollover | (i >> (5 - pos_encoded)));
                     buffer[pos_buffer] = rollover;
                     pos_buffer++;
                     // The leftover low bits of this value start the next byte.
