@@ -76,7 +76,7 @@ namespace SolleVo.Utility
                 {
 
                     // if the character is a "." then its the decimal char
-                    if (c.ToString() == ".")
+                    if (c == '.')
                     {
                         // make sure this is the first decimal we've encountered
                         if (!blnDecimal)
@@ -250,7 +250,7 @@ namespace SolleVo.Utility
             // for example 200 % 32 = 8 picks 'A'.
             using (RandomNumberGenerator rng = RandomNumberGenerator.Create()) rng.GetBytes(rnd);
             String sRndStr = "";
-            for (int i = 0; i < iNumChars; i++) sRndStr = sRndStr + SENSITIVE_CHARSET[Convert.ToInt32(rnd[i]) % modcount].ToString();
+            for (int i = 0; i < iNumChars; i++) sRndStr = sRndStr + SENSITIVE_CHARSET[rnd[i] % modcount];
             return sRndStr;
 
         }
