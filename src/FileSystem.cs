@@ -56,13 +56,13 @@ namespace SolleVo.Utility
 
             //This regex is designed to condense ..\ back command within a path string to get the real path
             //Thu May 15 2014 it works nearing perfectly but do not use it for ..\ at the beginning.
-            Regex rG = new Regex(
+            Regex rBackDirFilter = new Regex(
                 @"(\\([^\\/:\*\?\|<>])+\\[\.][\.]\\)"
                 );
 
-            while (rG.Match(sPath, 0).Success)
+            while (rBackDirFilter.Match(sPath, 0).Success)
             {
-                sPath = rG.Replace(sPath, @"\", 1);
+                sPath = rBackDirFilter.Replace(sPath, @"\", 1);
             }
 
             sPath = sPath.Replace(@".\", "");
